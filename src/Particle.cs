@@ -27,6 +27,6 @@ internal class Particle {
         // Alpha fades linearly from 1 to 0; at 0.25 seconds left it is 0.5, giving alpha byte 127.
         float alpha = life / maxLife;
         Raylib.DrawCircle((int)pos.X, (int)pos.Y, 1,
-                          new Color(255, 255, 255, (byte)(alpha * 255)));
+                          new Color(255, 255, 255, (int)(byte)(alpha * 255)));
     }
 }

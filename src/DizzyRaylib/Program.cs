@@ -783,7 +783,7 @@ private static Texture2D[] walkRight = new Texture2D[4];
                         new Rectangle(pos.X, pos.Y - (parasolTex.Height )/ 2f, parasolTex.Width, parasolTex.Height),
                         Vector2.Zero,
                         0f,
-                        new Color(255, 255, 255, (byte)umbrellaAlpha)
+                        new Color(255, 255, 255, (int)(byte)umbrellaAlpha)
                     );
                 }
                 // 3) pajęczyny
@@ -850,7 +850,7 @@ private static Texture2D[] walkRight = new Texture2D[4];
                 currentPlayerSprite,
                 (int)pos.X,
                 (int)pos.Y,
-                new Color(255, 255, 255, alpha)
+                new Color(255, 255, 255, (int)alpha)
             );
 
         }
