@@ -20,6 +20,14 @@ public class GameJobTests
     private static List<Drop> Drops => Game.Get<List<Drop>>("drops");
     private static List<LifeDrop> LifeDrops => Game.Get<List<LifeDrop>>("lifeDrops");
     private static Coin Coin => Game.Get<Coin>("coin");
+    private static object Spider => Game.Get<object>("spiderState");
+
+    private static void DropOnThePlayer()
+    {
+        Drops[0].Spawn(0);
+        Drops[0].Position = Game.PlayerCentre;
+        Game.Call("UpdateDrops", 0f);
+    }
 
     [SkippableFact]
     public void Start_LoadsEveryResourceAndPutsThePlayerOnTheGround()
@@ -103,9 +111,7 @@ public class GameJobTests
         Assert.True(Game.Get<bool>("umbrellaActive"));
         Assert.Equal(15f, Game.Get<float>("umbrellaTimer"));
 
-        Drops[0].Spawn(0);
-        Drops[0].Position = Game.PlayerCentre;
-        Game.Call("UpdateDrops", 0f);
+        DropOnThePlayer();
         Assert.False(Drops[0].Active);
         Assert.Equal(3, Lives);
     }
@@ -113,9 +119,7 @@ public class GameJobTests
     [SkippableFact]
     public void Drop_HittingThePlayerCostsALife()
     {
-        Drops[0].Spawn(0);
-        Drops[0].Position = Game.PlayerCentre;
-        Game.Call("UpdateDrops", 0f);
+        DropOnThePlayer();
         Assert.False(Drops[0].Active);
         Assert.Equal(2, Lives);
     }
@@ -140,22 +144,22 @@ public class GameJobTests
     {
         Game.Set("nextSpiderSpawn", 0f);
         Game.Call("UpdateSpiders", 0f);
-        Assert.Equal(Game.SpiderState("Falling"), Game.Get<object>("spiderState"));
+        Assert.Equal(Game.SpiderState("Falling"), Spider);
 
         float playerY = Game.Get<Vector2>("pos").Y;
         Game.Set("spiderPos", new Vector2(400, -32));
         Game.Set("pos", new Vector2(100, playerY));
-        for (int frame = 0; frame < 600 && Game.Get<object>("spiderState").Equals(Game.SpiderState("Falling")); frame++)
+        for (int frame = 0; frame < 600 && Spider.Equals(Game.SpiderState("Falling")); frame++)
             Game.Call("UpdateSpiders", 1 / 60f);
-        Assert.Equal(Game.SpiderState("Paused"), Game.Get<object>("spiderState"));
+        Assert.Equal(Game.SpiderState("Paused"), Spider);
         Assert.InRange(Game.Get<Vector2>("spiderPos").Y, playerY, playerY + 200 / 60f);
         Game.Call("UpdateSpiders", 1f);
-        Assert.Equal(Game.SpiderState("Climbing"), Game.Get<object>("spiderState"));
+        Assert.Equal(Game.SpiderState("Climbing"), Spider);
 
         Game.Set("spiderState", Game.SpiderState("Falling"));
         Game.Set("spiderPos", new Vector2(100, playerY - 20));
         Game.Call("UpdateSpiders", 0f);
-        Assert.Equal(Game.SpiderState("Inactive"), Game.Get<object>("spiderState"));
+        Assert.Equal(Game.SpiderState("Inactive"), Spider);
         Assert.Equal(2, Lives);
         Assert.InRange(Game.Get<float>("nextSpiderSpawn"), 20f, 40f);
     }
@@ -173,7 +177,7 @@ public class GameJobTests
         Game.Call("PerformDestroyAll");
         Assert.DoesNotContain(Drops, d => d.Active);
         Assert.DoesNotContain(Webs, w => w.Active);
-        Assert.Equal(Game.SpiderState("Inactive"), Game.Get<object>("spiderState"));
+        Assert.Equal(Game.SpiderState("Inactive"), Spider);
         Assert.Equal(10, Game.Get<int>("score"));
         Assert.True(Coin.Active);
         Assert.True(LifeDrops[0].Active);
