@@ -74,13 +74,14 @@ public class GameJobTests
     [SkippableFact]
     public void Web_IsFiredAtThePlayerAndAHitCostsALife()
     {
+        var origin = new Vector2(325, 195);
         Game.Set("spiderTimer", Game.Get<float>("nextSpiderDelay"));
         Game.Call("UpdateWebs", 0f);
         var web = Assert.Single(Webs, w => w.Active);
-        Assert.Equal(new Vector2(325, 195), web.Position);
+        Assert.Equal(origin, web.Position);
         web.Update(1f);
-        Assert.Equal(110f, Vector2.Distance(new Vector2(325, 195), web.Position), 3);
-        Assert.Equal(Vector2.Distance(new Vector2(325, 195), Game.PlayerCentre) - 110f,
+        Assert.Equal(110f, Vector2.Distance(origin, web.Position), 3);
+        Assert.Equal(Vector2.Distance(origin, Game.PlayerCentre) - 110f,
                      Vector2.Distance(web.Position, Game.PlayerCentre), 3);
 
         Webs[1].Fire(Vector2.Zero, Vector2.One, 0f);
