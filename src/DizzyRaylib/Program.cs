@@ -667,6 +667,8 @@ private static Texture2D[] walkRight = new Texture2D[4];
                             nextSpiderSpawn = rnd.Next(20, 40);
                             // Lives are clamped at 0 here rather than going negative.
                             lives = Math.Max(0, lives - 1);
+                            if (lives <= 0)
+                                isGameOver = true;
 
 
                             Raylib.PlaySound(sfxHit);
@@ -725,6 +727,8 @@ private static Texture2D[] walkRight = new Texture2D[4];
                     nextSpiderSpawn = rnd.Next(20, 41);
 
                     lives = Math.Max(0, lives - 1);
+                    if (lives <= 0)
+                        isGameOver = true;
 
                     //    - odtwórz dźwięk trafienia
                     Raylib.PlaySound(sfxHit);

@@ -163,6 +163,16 @@ public class GameJobTests
         Assert.Equal(Game.SpiderState("Inactive"), Spider);
         Assert.Equal(2, Lives);
         Assert.InRange(Game.Get<float>("nextSpiderSpawn"), 20f, 40f);
+
+        // A touch that takes the last life, falling or hanging, ends the game.
+        foreach (var state in new[] { "Falling", "Paused" })
+        {
+            Game.Set("lives", 1);
+            Game.Set("isGameOver", false);
+            Game.Set("spiderState", Game.SpiderState(state));
+            Game.Call("UpdateSpiders", 0f);
+            Assert.True(Game.Get<bool>("isGameOver"), state);
+        }
     }
 
     [SkippableFact]
