@@ -13,8 +13,8 @@ internal class Particle {
         pos = origin;
         // A uniform angle in 0 to 2π times a unit vector gives every spark the same 100 units per
         // second speed.
-        float a = rnd.NextSingle() * MathF.PI * 2f;
-        vel = new Vector2(MathF.Cos(a), MathF.Sin(a)) * 100f;
+        float angle = rnd.NextSingle() * MathF.PI * 2f;
+        vel = new Vector2(MathF.Cos(angle), MathF.Sin(angle)) * 100f;
         life = maxLife;
     }
     public void Update(float dt) {
@@ -27,6 +27,6 @@ internal class Particle {
         // Alpha fades linearly from 1 to 0; at 0.25 seconds left it is 0.5, giving alpha byte 127.
         float alpha = life / maxLife;
         Raylib.DrawCircle((int)pos.X, (int)pos.Y, 1,
-                          new Color(255, 255, 255, (int)(byte)(alpha * 255)));
+                          new Color(255, 255, 255, (int)(alpha * 255)));
     }
 }

@@ -787,7 +787,7 @@ private static Texture2D[] walkRight = new Texture2D[4];
                         new Rectangle(pos.X, pos.Y - (parasolTex.Height )/ 2f, parasolTex.Width, parasolTex.Height),
                         Vector2.Zero,
                         0f,
-                        new Color(255, 255, 255, (int)(byte)umbrellaAlpha)
+                        new Color(255, 255, 255, (int)umbrellaAlpha)
                     );
                 }
                 // 3) pajęczyny
