@@ -191,7 +191,7 @@ private static Texture2D[] walkRight = new Texture2D[4];
                     internalTarget.Texture,
                     src,
                     dst,
-                    System.Numerics.Vector2.Zero,
+                    Vector2.Zero,
                     0,
                     Color.White);
                 Raylib.EndDrawing();
@@ -269,10 +269,9 @@ private static Texture2D[] walkRight = new Texture2D[4];
                 Rectangle dst = new Rectangle(0, 0, w, h);
                 Raylib.DrawTexturePro(splash, src, dst, Vector2.Zero, 0f, Color.White);
 
-                string prompt = "PRESS SPACE TO START";
                 // Prompt x is 480 - 450 = 30 in window pixels, because this screen draws straight
                 // to the window, not the internal target.
-                Raylib.DrawText(prompt, (w / 2) - (450), h - 60, 40, Color.White);
+                Raylib.DrawText("PRESS SPACE TO START", w / 2 - 450, h - 60, 40, Color.White);
 
                 Raylib.EndDrawing();
 
@@ -294,7 +293,7 @@ private static Texture2D[] walkRight = new Texture2D[4];
 
             // Ground line: 320 minus the idle sprite height minus 10 px. baseY keeps this as the
             // landing height for jumps.
-            pos = new Vector2(200, screenHeight - dizzyIdle.Height - framesPerSprite);
+            pos = new Vector2(200, screenHeight - dizzyIdle.Height - 10);
             vel = Vector2.Zero;
             baseY = pos.Y;
             facingRight = true;
@@ -434,7 +433,7 @@ private static Texture2D[] walkRight = new Texture2D[4];
                 if (!w.Active) continue;
 
                 // przygotuj prostokąt Dizzy’ego
-                Rectangle dizzyRect = new Rectangle((int)pos.X - -5, (int)pos.Y - -5, currentPlayerSprite.Width + -10, currentPlayerSprite.Height + -10);
+                Rectangle dizzyRect = new Rectangle((int)pos.X + 5, (int)pos.Y + 5, currentPlayerSprite.Width - 10, currentPlayerSprite.Height - 10);
 
                 // sprawdź kolizję punktu-prostokąta
                 if (Raylib.CheckCollisionPointRec(w.Position, dizzyRect))
@@ -761,8 +760,7 @@ private static Texture2D[] walkRight = new Texture2D[4];
             if (isGameOver)
             {
                 // rysuj tylko „Game Over” i komunikat powrotu:
-                string overMsg = "GAME OVER";
-                Raylib.DrawText(overMsg,
+                Raylib.DrawText("GAME OVER",
                    140, 140, 30,
                     Color.Red);
                 Raylib.DrawText("PRESS SPACE TO RESTART",
