@@ -26,7 +26,7 @@ internal class Coin {
         Position.Y += speed * dt;
         // Only the bottom edge deactivates a coin; it falls straight down, so X never changes
         // after spawn.
-        if (Position.Y > 320f) Active = false;
+        if (Position.Y > screenHeight) Active = false;
     }
     /// <summary>
     /// Draws even when inactive, unlike the other pickups, so callers must check Active before

@@ -16,7 +16,7 @@ internal class Drop {
         // Starts one scaled texture height above the top so the drop slides into view instead of
         // appearing.
         Position = new Vector2(x, -texture.Height * dropScale);
-        speed = 50f + (float)rnd.NextDouble() * 100f;
+        speed = dropSpeedMin + (float)rnd.NextDouble() * (dropSpeedMax - dropSpeedMin);
         Active = true;
     }
     public void Update(float dt) {
@@ -24,7 +24,7 @@ internal class Drop {
         Position.Y += speed * dt;
         // Deactivates past Y 320 regardless of scaled height, so a large drop is cut off once its
         // top passes that line.
-        if (Position.Y > 320f) Active = false;
+        if (Position.Y > screenHeight) Active = false;
     }
     public void Draw() {
         if (!Active) return;

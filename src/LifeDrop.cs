@@ -23,7 +23,7 @@ internal class LifeDrop {
     public void Update(float dt) {
         if (!Active) return;
         Position.Y += speed * dt;
-        if (Position.Y > 320f) Active = false;
+        if (Position.Y > screenHeight) Active = false;
     }
     public void Draw() {
         if (!Active) return;
