@@ -58,7 +58,7 @@ private static Texture2D[] walkRight = new Texture2D[4];
         /// Every web is fired from this fixed point, given in 480x320 internal coordinates.
         /// </summary>
         private static Vector2 spiderWebOrigin = new Vector2(325, 195);
-        private static float spiderTimer, nextSpiderDelay;
+        private static float webTimer, nextWebDelay;
         private static Coin coin;
         private static float coinTimer, nextCoinDelay;
         private static int score, nextUmbrellaScore;
@@ -308,7 +308,7 @@ private static Texture2D[] walkRight = new Texture2D[4];
             // Fixed pool of 60 webs. Firing reuses an inactive one instead of allocating.
             for (int i = 0; i < MAX_WEBS; i++)
                 webs.Add(new Web(webTex));
-            spiderTimer = 0; nextSpiderDelay = rnd.NextSingle() * 2f + 1f;
+            webTimer = 0; nextWebDelay = rnd.NextSingle() * 2f + 1f;
 
             // The first spider arrives 20–40 s in, an upper bound that is exclusive in rnd.Next.
             nextSpiderSpawn = rnd.Next(20, 41);
@@ -390,12 +390,12 @@ private static Texture2D[] walkRight = new Texture2D[4];
 
         private static void UpdateWebs(float dt)
         {
-            spiderTimer += dt;
+            webTimer += dt;
             // The web fire rate is 1–3 s. The number of webs per volley grows with score: 1 below
             // 100, 1–3 up to 199, then 1–5.
-            if (spiderTimer >= nextSpiderDelay)
+            if (webTimer >= nextWebDelay)
             {
-                spiderTimer = 0;
+                webTimer = 0;
 
                 // ustal ile kulek wylatuje zależnie od score
                 // score<100: 1, 100<=score<200: 1-3, score>=200: 1-5
@@ -423,7 +423,7 @@ private static Texture2D[] walkRight = new Texture2D[4];
                 }
 
                 // 3. losujemy opóźnienie do następnego „strzału”
-                nextSpiderDelay = rnd.NextSingle() * 2f + 1f;
+                nextWebDelay = rnd.NextSingle() * 2f + 1f;
             }
 
             foreach (var w in webs) w.Update(dt);

@@ -75,7 +75,7 @@ public class GameJobTests
     public void Web_IsFiredAtThePlayerAndAHitCostsALife()
     {
         var origin = new Vector2(325, 195);
-        Game.Set("spiderTimer", Game.Get<float>("nextSpiderDelay"));
+        Game.Set("webTimer", Game.Get<float>("nextWebDelay"));
         Game.Call("UpdateWebs", 0f);
         var web = Assert.Single(Webs, w => w.Active);
         Assert.Equal(origin, web.Position);
